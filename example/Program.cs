@@ -70,7 +70,7 @@ public static class Program
 	}
 
 	/// <summary>Feeds one finger for n frames: deltaPosition is the move, position follows it.</summary>
-	static void Touch(Scene scene, TouchPhase phase, Vector2 at, int frames)
+	public static void Touch(Scene scene, TouchPhase phase, Vector2 at, int frames)
 	{
 		Vector2 delta = phase == TouchPhase.Moved ? at : new Vector2(0, 0);
 		finger = phase == TouchPhase.Began ? at : finger + delta;

@@ -21,6 +21,8 @@ public class Scene
 	{
 		foreach (var old in Object.FindObjectsOfType<GameObject>()) Object.Destroy(old);
 		Screen.SetResolution(width, height, true);
+		// One unit is about 3.6 cm (a ball's 0.8 radius), so gravity in these units is 275.
+		Physics.gravity = new Vector3(0, -275, 0);
 		Time.timeScale = 1;
 		Input.touches = new Touch[0];
 		BuildTable();
@@ -85,14 +87,14 @@ public class Scene
 		}
 	}
 
-	// The table runs along x: the bed's top is at y -60, a ball's centre at -59.2; cushions stand
+	// The table runs along x: the bed's top is at y -59.98, a ball's centre at -59.18; cushions stand
 	// outside the bed's edges with mouths at the corners and the middles of the long sides, where a
 	// ball rolls off the bed into a pocket and falls below -64.
-	public const float Head = 11.3f, Foot = -40.1f, Near = -5.8f, Far = 19.8f, Mid = (Head + Foot) / 2, BallY = -59.2f;
+	public const float Head = 11.3f, Foot = -40.1f, Near = -5.8f, Far = 19.8f, Mid = (Head + Foot) / 2, BallY = -59.18f;
 
 	void BuildTable()
 	{
-		Obj("bed", new Vector3(Mid, -60.5f, (Near + Far) / 2), new Vector3(Head - Foot, 1, Far - Near), typeof(MeshRenderer), typeof(BoxCollider));
+		Obj("bed", new Vector3(Mid, BallY - 1.3f, (Near + Far) / 2), new Vector3(Head - Foot, 1, Far - Near), typeof(MeshRenderer), typeof(BoxCollider));
 		float m = 2.4f, w = 1.5f, zc = (Near + Far) / 2;
 		var cushions = new[]
 		{
@@ -103,15 +105,20 @@ public class Scene
 		for (int i = 0; i < cushions.Length; i++)
 		{
 			var (x, z, sx, sz) = cushions[i];
-			Obj("cushion" + (i + 1), new Vector3(x, -59.2f, z), new Vector3(sx, 1.6f, sz), typeof(MeshRenderer), typeof(BoxCollider));
+			Obj("cushion" + (i + 1), new Vector3(x, BallY, z), new Vector3(sx, 1.6f, sz), typeof(MeshRenderer), typeof(BoxCollider));
 		}
 		var pockets = new[] { (Head, Near), (Head, Far), (Foot, Near), (Foot, Far), (Mid, Near), (Mid, Far) };
 		for (int i = 0; i < pockets.Length; i++)
 		{
 			var (x, z) = pockets[i];
-			float out_ = 3.2f;
-			Obj("Pocket" + (i + 1), new Vector3(x == Mid ? x : x + Math.Sign(x - Mid) * out_, -62, z + Math.Sign(z - zc) * out_), new Vector3(3, 6, 3), typeof(BoxCollider));
+			Obj("Pocket" + (i + 1), new Vector3(x == Mid ? x : x + Math.Sign(x - Mid) * 4, -62, z + Math.Sign(z - zc) * 4), new Vector3(3, 8, 3), typeof(BoxCollider));
 		}
+		// The frame round the table, beyond the pockets.
+		float fx = Head - Foot + 16, fz = Far - Near + 16;
+		Obj("frame1", new Vector3(Head + 8, BallY, zc), new Vector3(2, 10, fz), typeof(BoxCollider));
+		Obj("frame2", new Vector3(Foot - 8, BallY, zc), new Vector3(2, 10, fz), typeof(BoxCollider));
+		Obj("frame3", new Vector3(Mid, BallY, Near - 8), new Vector3(fx, 10, 2), typeof(BoxCollider));
+		Obj("frame4", new Vector3(Mid, BallY, Far + 8), new Vector3(fx, 10, 2), typeof(BoxCollider));
 		// The rack: apex on the foot spot, rows toward the foot, the 8 in the middle of the third row.
 		int[] order = { 1, 9, 2, 10, 8, 3, 11, 4, 12, 5, 13, 6, 14, 7, 15 };
 		float gap = 1.62f, apex = Foot + (Head - Foot) / 4;
@@ -126,7 +133,7 @@ public class Scene
 	{
 		var ball = Obj(name, position, new Vector3(1.6f, 1.6f, 1.6f), typeof(MeshRenderer), typeof(SphereCollider), typeof(Rigidbody), typeof(AudioSource));
 		ball.GetComponent<MeshRenderer>().material = new Material { name = number.ToString("00") };
-		ball.GetComponent<Rigidbody>().drag = 1;
+		ball.GetComponent<Rigidbody>().drag = 0.7f;
 		ball.GetComponent<AudioSource>().clip = new AudioClip { name = "click" };
 		Add<SleepAngolar>(name);
 	}

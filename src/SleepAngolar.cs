@@ -11,6 +11,7 @@ public class SleepAngolar : MonoBehaviour
 
 	public AudioClip bucaSnd;
 	public AudioClip cushSnd;
+	public AudioClip spaccataSnd;
 	
 	// Use this for initialization
 	void Start()
@@ -57,6 +58,13 @@ public class SleepAngolar : MonoBehaviour
 
 
 	}
+	// Sent by Tiro to the cue ball on the break, with a volume that grows with the power.
+	void suonaSpaccata(float volume)
+	{
+		mysound.volume = volume;
+		mysound.PlayOneShot(spaccataSnd);
+	}
+
 	void OnCollisionEnter(Collision c)
 	{
 		float force = c.impulse.sqrMagnitude;

@@ -907,5 +907,23 @@ public class Tiro : MonoBehaviour {
 		
 		prime = true;
 	}
+
+	/// <summary>
+	/// The game bar's view buttons: 0 Dx (the main camera, which stays on), 1 Sx, 2 Top, 3 close-up.
+	/// </summary>
+	public void Visuale(int n) {
+		
+		SideCamera.enabled = (n == 1);
+		FollowCamera.enabled = (n == 2);
+		viewcam.enabled = (n == 3);
+	}
+
+	/// <summary>
+	/// The blue zoom slider: its value is the field of view of the view cameras.
+	/// </summary>
+	public void Zoom(float v) {
+		
+		Camera.main.fieldOfView = SideCamera.fieldOfView = FollowCamera.fieldOfView = v;
+	}
 	
 }

@@ -21,4 +21,28 @@ static class Setup
 		scene.Start();
 		return scene;
 	}
+
+	/// <summary>A game started from the menu, with the cue given as the controller gives it.</summary>
+	public static Scene Cue(int abilita)
+	{
+		var scene = Launch();
+		scene.Press("Play");
+		scene.Press("NewAbilitaStecca", abilita.ToString());
+		scene.Frame();
+		return scene;
+	}
+
+	/// <summary>Where the object is on the screen, seen by the camera in use.</summary>
+	public static Vector2 OnScreen(Scene scene, string name, string camera = "MainCamera") =>
+		scene.Get<Camera>(camera).WorldToScreenPoint(scene[name].transform.position);
+
+	/// <summary>What the program prints while it runs.</summary>
+	public static string Output(Action run)
+	{
+		var old = Console.Out;
+		var text = new StringWriter();
+		Console.SetOut(text);
+		try { run(); } finally { Console.SetOut(old); }
+		return text.ToString();
+	}
 }
