@@ -30,6 +30,7 @@ public class Scene
 		foreach (var panel in new[] { "settForm", "statTable", "dosa", "zoomer", "mirino" }) Panel(panel);
 		Add<SettingsPos>("settForm"); Add<StatsPos>("statTable"); Add<SliderPos>("dosa"); Add<ZoomerPos>("zoomer"); Add<MirinoPos>("mirino");
 		Panel("impatto");
+		Add<GControl>("GControl");
 		Add<MenuScript>("Menu");
 		foreach (var script in scripts.ToList()) Wire(script);
 		Get<Slider>("dosa").value = 0.5f;
