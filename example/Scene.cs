@@ -66,7 +66,7 @@ public class Scene
 		foreach (var a in aliases) objects[a] = this[name];
 	}
 
-	void Panel(string name) => Obj(name, new Vector3(Screen.width / 2, Screen.height / 2, 0), new Vector3(1, 1, 1), typeof(RectTransform), typeof(Image));
+	void Panel(string name) => Obj(name, new Vector3(Screen.width / 2f, Screen.height / 2f, 0), new Vector3(1, 1, 1), typeof(RectTransform), typeof(Image));
 
 	/// <summary>Sets every public field of a script to the scene object (or its component) of that
 	/// name; sprites, materials and sounds are blank placeholders with names.</summary>
