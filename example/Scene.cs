@@ -190,7 +190,7 @@ public class Scene
 	/// <summary>Presses a button: calls the public method of that name on the script that has it.</summary>
 	public void Press(string method, string argument = null)
 	{
-		foreach (var s in scripts.Distinct())
+		foreach (var s in scripts)
 		{
 			var m = s.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly);
 			if (m == null) continue;

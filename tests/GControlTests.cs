@@ -195,13 +195,7 @@ public class GControlTests
 	[Fact]
 	public void LosingTheLastCueBallEndsTheGameAndTheBestFiveKeepTheirOrder()
 	{
-		PlayerPrefs.DeleteAll();
-		PlayerPrefs.SetInt("Score1", 500);
-		PlayerPrefs.SetInt("GameP1", 1);
-		PlayerPrefs.SetInt("Score2", 100);
-		PlayerPrefs.SetInt("GameP2", 1);
-		var scene = new Scene();
-		scene.Start();
+		var scene = Setup.Launch(1048, 622, ("Score1", 500), ("GameP1", 1), ("Score2", 100), ("GameP2", 1));
 		scene.Press("Play");
 		Colpo(scene, true, 1, true);
 		Colpo(scene, 1, false, 1, 2);

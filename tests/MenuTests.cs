@@ -7,12 +7,7 @@ public class MenuTests
 	[Fact]
 	public void LaunchAppliesSavedSettingsAndClosesInfo()
 	{
-		PlayerPrefs.DeleteAll();
-		PlayerPrefs.SetInt("ARay", 0);
-		PlayerPrefs.SetInt("TCloth", 0);
-		PlayerPrefs.SetInt("Sounds", 0);
-		var scene = new Scene();
-		scene.Start();
+		var scene = Setup.Launch(1048, 622, ("ARay", 0), ("TCloth", 0), ("Sounds", 0));
 		Assert.False(scene["rayA"].activeSelf);
 		Assert.True(scene["rayB"].activeSelf);
 		Assert.Equal("tappeto1", scene["bed"].GetComponent<Renderer>().material.name);
@@ -60,11 +55,7 @@ public class MenuTests
 	[Fact]
 	public void BestFiveShowSixDigitsOrADash()
 	{
-		var scene = Setup.Launch();
-		PlayerPrefs.SetInt("Score1", 300);
-		PlayerPrefs.SetInt("Score2", 90);
-		PlayerPrefs.SetInt("GameP1", 2);
-		PlayerPrefs.SetInt("Accy1", 75);
+		var scene = Setup.Launch(1048, 622, ("Score1", 300), ("Score2", 90), ("GameP1", 2), ("Accy1", 75));
 		scene.Press("OpenDialog", "1");
 		Assert.Equal("000300", scene.Get<Text>("Score1").text);
 		Assert.Equal("-", scene.Get<Text>("Score2").text);

@@ -13,10 +13,11 @@ static class Setup
 	internal static void Init() =>
 		Environment.SetEnvironmentVariable("PLAYERPREFS", Path.Combine(Path.GetTempPath(), $"biliardo-tests-{Environment.ProcessId}.txt"));
 
-	/// <summary>A new scene with nothing stored, launched as the example launches it.</summary>
-	public static Scene Launch(int width = 1048, int height = 622)
+	/// <summary>A new scene launched as the example launches it, with only what `stored` stores.</summary>
+	public static Scene Launch(int width = 1048, int height = 622, params (string key, int value)[] stored)
 	{
 		PlayerPrefs.DeleteAll();
+		foreach (var (key, value) in stored) PlayerPrefs.SetInt(key, value);
 		var scene = new Scene(width, height);
 		scene.Start();
 		return scene;

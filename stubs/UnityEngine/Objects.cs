@@ -98,8 +98,6 @@ namespace UnityEngine
 		public Quaternion rotation = Quaternion.identity;
 		public Vector3 localScale = new Vector3(1, 1, 1);
 
-		public Vector3 forward => rotation * new Vector3(0, 0, 1);
-
 		public void LookAt(Vector3 worldPosition)
 		{
 			if ((worldPosition - position).sqrMagnitude > 0)
