@@ -14,7 +14,7 @@ public class Scene
 {
 	readonly Dictionary<string, GameObject> objects = new Dictionary<string, GameObject>(StringComparer.OrdinalIgnoreCase);
 	readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
-	public readonly List<MonoBehaviour> scripts = new List<MonoBehaviour>();
+	readonly List<MonoBehaviour> scripts = new List<MonoBehaviour>();
 	readonly HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
 
 	public Scene(int width = 1048, int height = 622)
@@ -91,15 +91,15 @@ public class Scene
 	// The table runs along x: the bed's top is at y -59.98, a ball's centre at -59.18; cushions stand
 	// outside the bed's edges with mouths at the corners and the middles of the long sides, where a
 	// ball rolls off the bed into a pocket and falls below -64.
-	public const float Head = 11.3f, Foot = -40.1f, Near = -5.8f, Far = 19.8f, Mid = (Head + Foot) / 2, BallY = -59.18f;
+	public const float Head = 11.3f, Foot = -40.1f, Near = -5.8f, Far = 19.8f, Mid = (Head + Foot) / 2, Side = (Near + Far) / 2, BallY = -59.18f;
 
 	void BuildTable()
 	{
-		Obj("bed", new Vector3(Mid, BallY - 1.3f, (Near + Far) / 2), new Vector3(Head - Foot, 1, Far - Near), typeof(MeshRenderer), typeof(BoxCollider));
-		float m = 2.4f, w = 1.5f, zc = (Near + Far) / 2;
+		Obj("bed", new Vector3(Mid, BallY - 1.3f, Side), new Vector3(Head - Foot, 1, Far - Near), typeof(MeshRenderer), typeof(BoxCollider));
+		float m = 2.4f, w = 1.5f;
 		var cushions = new[]
 		{
-			(Head + w / 2, zc, w, Far - Near - 2 * m), (Foot - w / 2, zc, w, Far - Near - 2 * m),
+			(Head + w / 2, Side, w, Far - Near - 2 * m), (Foot - w / 2, Side, w, Far - Near - 2 * m),
 			((Foot + m + Mid - m / 2) / 2, Near - w / 2, Mid - m / 2 - Foot - m, w), ((Mid + m / 2 + Head - m) / 2, Near - w / 2, Head - m - Mid - m / 2, w),
 			((Foot + m + Mid - m / 2) / 2, Far + w / 2, Mid - m / 2 - Foot - m, w), ((Mid + m / 2 + Head - m) / 2, Far + w / 2, Head - m - Mid - m / 2, w),
 		};
@@ -112,12 +112,12 @@ public class Scene
 		for (int i = 0; i < pockets.Length; i++)
 		{
 			var (x, z) = pockets[i];
-			Obj("Pocket" + (i + 1), new Vector3(x == Mid ? x : x + Math.Sign(x - Mid) * 4, -62, z + Math.Sign(z - zc) * 4), new Vector3(3, 8, 3), typeof(BoxCollider));
+			Obj("Pocket" + (i + 1), new Vector3(x == Mid ? x : x + Math.Sign(x - Mid) * 4, -62, z + Math.Sign(z - Side) * 4), new Vector3(3, 8, 3), typeof(BoxCollider));
 		}
 		// The frame round the table, beyond the pockets.
 		float fx = Head - Foot + 16, fz = Far - Near + 16;
-		Obj("frame1", new Vector3(Head + 8, BallY, zc), new Vector3(2, 10, fz), typeof(BoxCollider));
-		Obj("frame2", new Vector3(Foot - 8, BallY, zc), new Vector3(2, 10, fz), typeof(BoxCollider));
+		Obj("frame1", new Vector3(Head + 8, BallY, Side), new Vector3(2, 10, fz), typeof(BoxCollider));
+		Obj("frame2", new Vector3(Foot - 8, BallY, Side), new Vector3(2, 10, fz), typeof(BoxCollider));
 		Obj("frame3", new Vector3(Mid, BallY, Near - 8), new Vector3(fx, 10, 2), typeof(BoxCollider));
 		Obj("frame4", new Vector3(Mid, BallY, Far + 8), new Vector3(fx, 10, 2), typeof(BoxCollider));
 		// The rack: apex on the foot spot, rows toward the foot, the 8 in the middle of the third row.
@@ -125,8 +125,8 @@ public class Scene
 		float gap = 1.62f, apex = Foot + (Head - Foot) / 4;
 		for (int row = 0, k = 0; row < 5; row++)
 			for (int j = 0; j <= row; j++, k++)
-				Ball("Ball" + order[k], order[k], new Vector3(apex - row * gap * 0.866f, BallY, zc + (j - row / 2f) * gap));
-		Ball("CueBall", 0, new Vector3(5, BallY, zc));
+				Ball("Ball" + order[k], order[k], new Vector3(apex - row * gap * 0.866f, BallY, Side + (j - row / 2f) * gap));
+		Ball("CueBall", 0, new Vector3(5, BallY, Side));
 		Alias("CueBall", "boccino", "CueBody");
 	}
 
@@ -150,7 +150,7 @@ public class Scene
 		// and the close-up on camera1, which Tiro keeps behind the cue ball.
 		Camera(Obj("MainCamera", new Vector3(Head + 14, -40, Near - 14), new Vector3(1, 1, 1)), new Vector3(Mid + 10, -60, Far - 4), Vector3.up, true).gameObject.tag = "MainCamera";
 		Camera(Obj("SideCamera", new Vector3(Foot - 14, -40, Far + 14), new Vector3(1, 1, 1)), new Vector3(Mid - 10, -60, Near + 4), Vector3.up, false);
-		Camera(Obj("FollowCamera", new Vector3(Mid, 0, (Near + Far) / 2), new Vector3(1, 1, 1)), new Vector3(Mid, -60, (Near + Far) / 2), new Vector3(0, 0, 1), false);
+		Camera(Obj("FollowCamera", new Vector3(Mid, 0, Side), new Vector3(1, 1, 1)), new Vector3(Mid, -60, Side), new Vector3(0, 0, 1), false);
 		Camera(Obj("camera1", ball + new Vector3(1.6f, 0, 0), new Vector3(1, 1, 1)), ball, Vector3.up, false);
 		Alias("camera1", "viewcam");
 	}
@@ -166,19 +166,17 @@ public class Scene
 	static void Call(MonoBehaviour script, string method) =>
 		script.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(script, null);
 
-	void StartPending()
+	/// <summary>Start, once, for the scripts of active objects, in the order the scene was built.</summary>
+	public void Start()
 	{
 		foreach (var s in scripts.Where(s => s.isActiveAndEnabled && started.Add(s)).ToList()) Call(s, "Start");
 	}
-
-	/// <summary>Start for the scripts of active objects, in the order the scene was built.</summary>
-	public void Start() => StartPending();
 
 	/// <summary>One frame: a physics step (none while paused), then Update on every active script.</summary>
 	public void Frame()
 	{
 		if (Time.timeScale > 0) Physics.Simulate(Time.fixedDeltaTime);
-		StartPending();
+		Start();
 		foreach (var s in scripts.Where(s => s.isActiveAndEnabled).ToList()) Call(s, "Update");
 	}
 

@@ -151,8 +151,9 @@ namespace UnityEngine
 		public static void Simulate(float step)
 		{
 			var all = Colliders().ToList();
-			var balls = all.OfType<SphereCollider>().Where(c => c.gameObject.GetComponent<Rigidbody>() != null).ToList();
-			Rigidbody Body(Collider c) => c.gameObject.GetComponent<Rigidbody>();
+			var bodies = all.ToDictionary(c => c, c => c.gameObject.GetComponent<Rigidbody>());
+			var balls = all.OfType<SphereCollider>().Where(c => bodies[c] != null).ToList();
+			Rigidbody Body(Collider c) => bodies.GetValueOrDefault(c);
 			bool Awake(Collider c) => Body(c) != null && !Body(c).IsSleeping();
 			float fastest = balls.Where(Awake).Select(b => Body(b).velocity.magnitude).DefaultIfEmpty(0).Max();
 			int n = Math.Clamp((int)Math.Ceiling(fastest * step / MaxMove), 1, 200);
