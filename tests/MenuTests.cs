@@ -69,7 +69,7 @@ public class MenuTests
 	{
 		var scene = Setup.Launch();
 		scene.Press("OpenDialog", "2");
-		Assert.Equal("Biliardo 8Black - Guida", scene.Get<Text>("helpTitle").text);
+		Assert.Equal("→ Introduzione al menu", scene.Get<Text>("helpLink4").text);
 		scene.Press("OpenHelpPage", "6");
 		scene.Press("OpenHelpPage", "5");
 		Assert.Equal("Penalità, falli e perdita del 'rack':", scene.Get<Text>("helpTitle").text);
@@ -79,7 +79,7 @@ public class MenuTests
 		Assert.Equal("Biliardo ed equipaggiamento:", scene.Get<Text>("helpTitle").text);
 		scene.Press("BackHelp");
 		scene.Press("BackHelp");
-		Assert.Equal("Biliardo 8Black - Guida", scene.Get<Text>("helpTitle").text);
+		Assert.Equal("→ Introduzione al menu", scene.Get<Text>("helpLink4").text);
 		Assert.False(scene["helpBackTop"].activeSelf);
 	}
 
