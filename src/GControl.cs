@@ -250,8 +250,8 @@ public class GControl : MonoBehaviour
 
 	bool Tutte(int g)
 	{
-		for(int n = (g == 1 ? 1 : 9); n < (g == 1 ? 8 : 16); n++){
-			if(!inBuca[n]){
+		for(int n = 1; n < 16; n++){
+			if(n != 8 && Gruppo(n) == g && !inBuca[n]){
 				return false;
 			}
 		}
