@@ -440,8 +440,6 @@ public class Tiro : MonoBehaviour {
 					break;
 				}
 
-				deltapos = myTouch.deltaPosition;
-				
 				if (viewcam.isActiveAndEnabled == false && stecca.GetComponent<Renderer>().enabled && canturn) {
 					
 					Ray ray = new Ray (camera1.transform.position, camera1.transform.position - boccino.transform.position);
@@ -566,16 +564,17 @@ public class Tiro : MonoBehaviour {
 					break;
 				}
 				
-				if (canturn) {
-					break;
-				}
-				
 				// Drags smaller than 0.3 pixels are ignored to stop jitter.
 				if (myTouch.deltaPosition.magnitude < 0.3f) {
 					break;
 				}
 				
 				deltapos = myTouch.deltaPosition;
+				
+				// A drag on the ball while turning only sets the direction of the next hold.
+				if (canturn) {
+					break;
+				}
 				
 				if (viewcam.isActiveAndEnabled == false && stecca.GetComponent<Renderer>().enabled) {
 					
@@ -858,7 +857,7 @@ public class Tiro : MonoBehaviour {
 					// On release a marker outside the circle snaps back to the centre; its offset
 					// is scaled so the rim maps to ±0.8. Example: k = 1, marker 50 pixels right
 					// gives deltaZ 0.4.
-					if (Vector2.Distance(new Vector2(impatto.transform.position.x + deltapos.x, impatto.transform.position.y + deltapos.y), new Vector2(Screen.width/2, Screen.height/2)) > 100*k) {
+					if (Vector2.Distance(new Vector2(impatto.transform.position.x, impatto.transform.position.y), new Vector2(Screen.width/2, Screen.height/2)) > 100*k) {
 						impatto.transform.position = new Vector3(Screen.width/2, Screen.height/2, impatto.transform.position.z);
 					}
 					

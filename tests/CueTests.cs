@@ -21,6 +21,13 @@ public class CueTests
 		Assert.Equal(ball, aim.positions[0]);
 		Assert.NotEqual(aimBefore, aim.positions[1]);
 		Assert.Equal(0, Vector3.Angle(ball - Pos(scene, "circle"), Pos(scene, "stecca") - ball), 1);
+
+		// A drag on the ball before the hold sets the way it turns: this one turns the cue back.
+		Program.Touch(scene, TouchPhase.Began, Setup.OnScreen(scene, "CueBall"), 1);
+		Program.Touch(scene, TouchPhase.Moved, new Vector2(0, 20), 1);
+		Program.Touch(scene, TouchPhase.Stationary, default, 20);
+		Program.Touch(scene, TouchPhase.Ended, default, 1);
+		Assert.Equal(0, Vector3.Angle(Pos(scene, "stecca") - ball, new Vector3(1, 0, 0)), 1);
 	}
 
 	[Fact]
@@ -72,6 +79,17 @@ public class CueTests
 		Assert.Equal(Pos(scene, "CueBall"), line.positions[0]);
 		// deltaZ 0.16 turns the path by asin(0.2) away from the straight aim along -x.
 		Assert.Equal(11.5, Vector3.Angle(line.positions[1] - line.positions[0], new Vector3(-1, 0, 0)), 0);
+
+		// Released outside the circle after a last move inward, the marker snaps back: no spin.
+		scene.Press("Visuale", "3");
+		Program.Touch(scene, TouchPhase.Began, new Vector2(524, 311), 1);
+		Program.Touch(scene, TouchPhase.Moved, new Vector2(175, 0), 1);
+		Program.Touch(scene, TouchPhase.Moved, new Vector2(-10, 0), 1);
+		Program.Touch(scene, TouchPhase.Ended, default, 1);
+		Assert.Equal(new Vector3(524, 311, 0), scene["impatto"].transform.position);
+		scene.Press("Visuale", "0");
+		scene.Frame();
+		Assert.False(line.enabled);
 	}
 
 	[Fact]
