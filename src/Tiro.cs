@@ -103,13 +103,13 @@ public class Tiro : MonoBehaviour {
 			if (deltaZ != 0 || deltaY != 0) {
 
 				// deltaZ is at most 0.8 in magnitude (the spin spot is kept within 100*k pixels),
-				// so the Asin argument stays in [-1, 1]. 57.29578 converts radians to degrees.
+				// so the Asin argument stays in [-1, 1].
 				float angz = Mathf.Asin(deltaZ/0.8f);		
 				
 				// The cue is turned by the spin angle only to sample the deflected direction, then
 				// turned back below; the two rotations must stay paired or the aim drifts every
 				// frame.
-				transform.RotateAround(boccino.transform.position, new Vector3(0,-1,0), 57.29578f*angz);
+				transform.RotateAround(boccino.transform.position, new Vector3(0,-1,0), Mathf.Rad2Deg*angz);
 				
 				Vector3 midpoint = new Vector3(0.5f*(transform.position.x - boccino.transform.position.x) + boccino.transform.position.x, boccino.transform.position.y, 0.5f*(transform.position.z - boccino.transform.position.z) + boccino.transform.position.z);
 				
@@ -133,7 +133,7 @@ public class Tiro : MonoBehaviour {
 				}
 
 				// Undoes the temporary rotation above.
-				transform.RotateAround(boccino.transform.position, new Vector3(0,1,0), 57.29578f*angz);
+				transform.RotateAround(boccino.transform.position, new Vector3(0,1,0), Mathf.Rad2Deg*angz);
 			
 			} else {
 				
@@ -156,7 +156,7 @@ public class Tiro : MonoBehaviour {
 			float ang = Mathf.Asin(deltaZ/0.8f);
 			
 			// Same temporary rotation as in the preview; undone after the force is applied.
-			transform.RotateAround(boccino.transform.position, new Vector3(0,-1,0), 57.29578f*ang);
+			transform.RotateAround(boccino.transform.position, new Vector3(0,-1,0), Mathf.Rad2Deg*ang);
 			
 			Vector3 punto;
 
@@ -199,7 +199,7 @@ public class Tiro : MonoBehaviour {
 		
 			impatto.transform.position = new Vector3(Screen.width/2, Screen.height/2, impatto.transform.position.z);
 			
-			transform.RotateAround(boccino.transform.position, new Vector3(0,1,0), 57.29578f*ang);
+			transform.RotateAround(boccino.transform.position, new Vector3(0,1,0), Mathf.Rad2Deg*ang);
 			
 			// Spin is consumed by the shot; zeroing it here keeps the next aim free of sideways
 			// offset and of the trajectory preview.
@@ -245,7 +245,7 @@ public class Tiro : MonoBehaviour {
 			// hit distance) so it clears it; otherwise it points flat at the ball.
 			if (Physics.Raycast (ray, out hit, 44 * k)) {
 				
-				angle = 57.29578f * Mathf.Atan2 (k, hit.distance);
+				angle = Mathf.Rad2Deg * Mathf.Atan2 (k, hit.distance);
 				Vector3 direction = boccino.transform.position - new Vector3 (hit.point.x, boccino.transform.position.y + k, hit.point.z);
 				transform.rotation = Quaternion.LookRotation (direction);
 				
@@ -447,7 +447,7 @@ public class Tiro : MonoBehaviour {
 					
 					if (Physics.Raycast (ray, out hit, 44 * k)) {
 						
-						angle = 57.29578f * Mathf.Atan2 (k, hit.distance);
+						angle = Mathf.Rad2Deg * Mathf.Atan2 (k, hit.distance);
 						Vector3 direction = transform.position - new Vector3 (hit.point.x, boccino.transform.position.y + k, hit.point.z);
 						transform.rotation = Quaternion.LookRotation (direction);
 						
@@ -585,7 +585,7 @@ public class Tiro : MonoBehaviour {
 						
 						if (Physics.Raycast (ray, out hit, 44 * k)) {
 							
-							angle = 57.29578f * Mathf.Atan2 (k, hit.distance);
+							angle = Mathf.Rad2Deg * Mathf.Atan2 (k, hit.distance);
 							Vector3 direction = transform.position - new Vector3 (hit.point.x, boccino.transform.position.y + k, hit.point.z);
 							transform.rotation = Quaternion.LookRotation (direction);
 							
