@@ -50,7 +50,7 @@ public class SleepAngolar : MonoBehaviour
 		{
 			mybody.Sleep();
 			transform.position = new Vector3(transform.position.x, 0, transform.position.z);
-			this.gameObject.GetComponent<Rigidbody>().useGravity = false;
+			mybody.useGravity = false;
 			mysound.volume = 0.25f;
 			mysound.PlayOneShot(bucaSnd);
 			GControl.SendMessage("PallaInBuca", int.Parse(this.gameObject.GetComponent<MeshRenderer>().material.name.Substring(0, 2)));

@@ -370,7 +370,7 @@ public class Tiro : MonoBehaviour {
 			Touch myTouch = Input.GetTouch(0);
 			
 		
-		switch (Input.GetTouch(0).phase) {
+		switch (myTouch.phase) {
 			
 			case TouchPhase.Began:				
 				
@@ -463,9 +463,9 @@ public class Tiro : MonoBehaviour {
 					
 					// gira flips the turn direction when the side camera is active, whose view is
 					// mirrored.
-					transform.RotateAround(boccino.transform.position, new Vector3(0, gira * Mathf.Sign(result.z) * 1, 0), 75 * Time.deltaTime);
+					transform.RotateAround(boccino.transform.position, new Vector3(0, gira * Mathf.Sign(result.z), 0), 75 * Time.deltaTime);
 					
-					camera1.transform.RotateAround(boccino.transform.position, new Vector3(0, gira * Mathf.Sign(result.z) * 1, 0), 75 * Time.deltaTime);
+					camera1.transform.RotateAround(boccino.transform.position, new Vector3(0, gira * Mathf.Sign(result.z), 0), 75 * Time.deltaTime);
 					
 					Ray r2 = new Ray(boccino.transform.position, boccino.transform.position - camera1.transform.position);
 					RaycastHit hitinfo2;
@@ -600,9 +600,9 @@ public class Tiro : MonoBehaviour {
 						
 						// Dragging elsewhere turns at 10 degrees per second for each pixel of
 						// movement per frame.
-						transform.RotateAround(boccino.transform.position, new Vector3(0, gira * Mathf.Sign(result.z) * 1, 0), myTouch.deltaPosition.magnitude * 10 * Time.deltaTime);
+						transform.RotateAround(boccino.transform.position, new Vector3(0, gira * Mathf.Sign(result.z), 0), myTouch.deltaPosition.magnitude * 10 * Time.deltaTime);
 						
-						camera1.transform.RotateAround(boccino.transform.position, new Vector3(0, gira * Mathf.Sign(result.z) * 1, 0), myTouch.deltaPosition.magnitude * 10 * Time.deltaTime);
+						camera1.transform.RotateAround(boccino.transform.position, new Vector3(0, gira * Mathf.Sign(result.z), 0), myTouch.deltaPosition.magnitude * 10 * Time.deltaTime);
 						
 					} else {
 						
