@@ -7,8 +7,8 @@ using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Unity's part: builds the game's scene in code (shared/JOBS.md, "The scene the example builds"),
-/// calls each script's Start once and Update every frame after a physics step.
+/// Unity's part: builds the game's scene in code, calls each script's Start once and Update every
+/// frame after a physics step.
 /// </summary>
 public class Scene
 {
